@@ -184,9 +184,8 @@ public class GameLogic : MonoBehaviour {
             return;
         }
 
-        // The countdown stops at 2 seconds, not 0, so the timer text shows about 2 when time runs
-        // out.
-        if (timeRemaining > 2.0f) {
+        // The countdown runs to 0, then the car is switched off and the mission fails.
+        if (timeRemaining > 0f) {
             timeRemaining -= Time.deltaTime;
             timer.text = "" + Mathf.RoundToInt(timeRemaining) + " sec.";
 

@@ -141,9 +141,7 @@ public class MainGameUIManager : MonoBehaviour {
                     Camera.main.GetComponent<RCCCarCamera>().enabled = true;
                 }
 
-                // For car 2 swipe control stays off even after going back to view 1, unlike cars 0
-                // and 1.
-                Camera.main.GetComponentInParent<touchControl>().enabled = false;
+                Camera.main.GetComponentInParent<touchControl>().enabled = true;
 
                 cameraPosition = 1;
                 Camera.main.GetComponent<RCCCarCamera>().distance = 4.88f;
