@@ -60,9 +60,9 @@ public class touchControl : MonoBehaviour {
                                     else if (swipeValue < 0) {
                                         transform.Rotate(-swipeValue, 0f, 0f);
                                         if (transform.localEulerAngles.x > 20) {
-                                            // Going down stops at 20 degrees, since one degree per
-                                            // frame always lands in the 20 to 21 band first.
-                                            if (transform.localEulerAngles.x < 21) {
+                                            // Angles between those, reached by tilting down, snap
+                                            // back to 20.
+                                            if (transform.localEulerAngles.x < 345) {
                                                 transform.localEulerAngles = new Vector3(20, transform.localEulerAngles.y, 0);
                                             }
                                         }
