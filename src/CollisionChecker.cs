@@ -53,14 +53,14 @@ public class CollisionChecker : MonoBehaviour {
                 // lowers the health meter
                 healthSlider.value -= 0.05f;
 
-                // This exact compare relies on the slider clamping the value at its minimum;
-                // gameFinished is not set, so further hits at zero start another levelEnded.
+                // This exact compare relies on the slider clamping the value at its minimum.
                 if (healthSlider.value == 0) {
                     // stops the car
                     gameObject.GetComponent<RCCCarControllerV2>().motorInput = 0;
                     gameObject.GetComponent<RCCCarControllerV2>().engineRPM = 0;
                     gameObject.GetComponent<RCCCarControllerV2>().engineTorque = 0;
 
+                    gameFinished = true;
                     StartCoroutine(levelEnded());
                 }
             }
@@ -77,9 +77,8 @@ public class CollisionChecker : MonoBehaviour {
 
 
 
-        // The trigger path skips the gameFinished check, so entering the finish trigger again
-        // starts another levelFinished.
-        if (col.gameObject.name == "ChamferBox01") {
+        // Once the round has ended, entering the finish neither restarts nor overturns it.
+        if (!gameFinished && col.gameObject.name == "ChamferBox01") {
             // stops the car
             gameObject.GetComponent<RCCCarControllerV2>().motorInput = 0;
             gameObject.GetComponent<RCCCarControllerV2>().engineRPM = 0;
